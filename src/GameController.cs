@@ -219,9 +219,10 @@ namespace HoneyClicker {
             Buy(costs);
             if (!isSingle) {
                 monufacture.quantity += quantity;
-                // Only one factor step is applied to the prototype price even when several items
-                // were bought at once.
-                upToNextPrice(monufacture.cost, monufacture.priceFactor);
+                // The prototype price is raised one factor step per unit bought.
+                for (int i = 0; i < quantity; i++) {
+                    upToNextPrice(monufacture.cost, monufacture.priceFactor);
+                }
                 if (!monufacture.storable) {
                     monufacture.productQuantity = BigInteger.Multiply(monufacture.quantity, monufacture.factor, 1000);
                 }

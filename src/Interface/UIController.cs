@@ -9,6 +9,7 @@ using UnityEngine.UI;
 using HoneyClicker.Interface.Tabs;
 using HoneyClicker.Interface.Views;
 using HoneyClicker.Interface.Lists;
+using HoneyClicker.Interface.Panels;
 
 namespace HoneyClicker.Interface
 {
@@ -37,6 +38,7 @@ namespace HoneyClicker.Interface
 
         public GameObject weaponsPool;
         public bool isShowInventoryAnim = false;
+        public CostPanel costPanel;
         
         private int curWeaponPosition = 0;
         private List<RawImage> weaponsImages = new List<RawImage>();
@@ -91,6 +93,9 @@ namespace HoneyClicker.Interface
 
         public void ShowCost(int id, Cost[] cost)
         {
+            // Activated first: the panel's Awake finds its Text and OnEnable subscribes to changes.
+            costPanel.gameObject.SetActive(true);
+            costPanel.SetCost(id, cost);
         }
 
         public void SetMonufacture(List<Monufacture> monufactureList)

@@ -4,6 +4,7 @@ namespace HoneyClicker.Model
     /// <summary>
     /// Count held of one weapon type. The single-argument constructor starts the count at 1.
     /// </summary>
+    [System.Serializable]
     public class Inventory
     {
         public int weaponType;

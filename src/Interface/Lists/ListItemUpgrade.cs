@@ -114,8 +114,8 @@ namespace HoneyClicker.Interface.Lists
 
             if (type == 0)
             {
-                // For example, factor 1.25 gives "25". The int cast truncates the fraction.
-                string value = string.Format("{0}", (int)((this.upgrade.factor - 1.0f) * 100));
+                // Rounded to the nearest whole percent, so factor 1.15 gives "15".
+                string value = string.Format("{0}", Mathf.RoundToInt((this.upgrade.factor - 1.0f) * 100));
 
                 // The localized template takes the percent as {0}.
                 nameBuilder.Append(string.Format(
@@ -123,8 +123,8 @@ namespace HoneyClicker.Interface.Lists
             }
             else if (type == 1)
             {
-                // For example, timeFactor 0.8 gives "20".
-                string value = string.Format("{0}", (int)((1.0f - this.upgrade.timeFactor) * 100));
+                // Rounded the same way, so timeFactor 0.8 gives "20".
+                string value = string.Format("{0}", Mathf.RoundToInt((1.0f - this.upgrade.timeFactor) * 100));
 
                 nameBuilder.Append(string.Format(
                     LocalizationService.SGetTextByKey("upgrade_reduce_time"), value));

@@ -1,0 +1,7 @@
+namespace HoneyClicker.Model
+{
+    public interface IAvailable
+    {
+        bool IsAvailable();
+    }
+}

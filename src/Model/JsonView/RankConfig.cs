@@ -1,0 +1,10 @@
+using System;
+
+namespace HoneyClicker.Model.JsonView
+{
+    [Serializable]
+    public class RankConfig
+    {
+        public Rank[] ranks;
+    }
+}

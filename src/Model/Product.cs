@@ -1,0 +1,10 @@
+namespace HoneyClicker.Model
+{
+    [System.Serializable]
+    public class Product
+    {
+        public int id;
+        public string name;
+        public Cost[] cost;
+    }
+}
