@@ -15,7 +15,7 @@ namespace EngineHost
 {
     public static class Host
     {
-        public const float Step = 0.02f;
+        private const float Step = 0.02f;
 
         /// <summary>
         /// Runs a first frame, then one command a line until `quit` or the end of input.

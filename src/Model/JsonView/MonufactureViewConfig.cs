@@ -28,7 +28,7 @@ namespace HoneyClicker.Model.JsonView
         public string name;
         public CostView[] cost;
         public int productId;
-        public float factor = 1;
+        public float factor;
         public float time;
         public float priceFactor;
         public bool storable;
@@ -46,11 +46,10 @@ namespace HoneyClicker.Model.JsonView
             monufacture.productQuantity = 0;
             monufacture.factor = factor;
             monufacture.time = time;
-            monufacture.curTime = 0;
             monufacture.priceFactor = priceFactor;
             monufacture.storable = storable;
             monufacture.singleCost = CostView.CreateAll(singleCost);
-            monufacture.types = types == null ? new int[0] : types;
+            monufacture.types = types;
             return monufacture;
         }
     }

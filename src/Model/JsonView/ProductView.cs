@@ -28,11 +28,6 @@ namespace HoneyClicker.Model.JsonView
 
         public static Cost[] CreateAll(CostView[] views)
         {
-            if (views == null)
-            {
-                return new Cost[0];
-            }
-
             Cost[] costs = new Cost[views.Length];
             for (int i = 0; i < views.Length; i++)
             {

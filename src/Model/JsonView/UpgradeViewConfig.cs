@@ -19,7 +19,7 @@ namespace HoneyClicker.Model.JsonView
     }
 
     /// <summary>
-    /// JSON shape of an upgrade; a factor left out stays 1, so it changes nothing.
+    /// JSON shape of an upgrade.
     /// </summary>
     [Serializable]
     public class UpgradeView
@@ -28,8 +28,8 @@ namespace HoneyClicker.Model.JsonView
         public CostView[] cost;
         public int product;
         public float priceFactor;
-        public float factor = 1;
-        public float timeFactor = 1;
+        public float factor;
+        public float timeFactor;
 
         public Upgrade Create()
         {
@@ -40,7 +40,6 @@ namespace HoneyClicker.Model.JsonView
             upgrade.priceFactor = priceFactor;
             upgrade.factor = factor;
             upgrade.timeFactor = timeFactor;
-            upgrade.generation = 0;
             return upgrade;
         }
     }
