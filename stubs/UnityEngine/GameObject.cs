@@ -181,7 +181,6 @@ namespace UnityEngine
     {
         private Transform parentTransform;
         private readonly List<Transform> children = new List<Transform>();
-        private Vector3 rotation;
 
         public Vector3 localPosition { get; set; }
         public Vector3 localScale { get; set; } = new Vector3(1, 1, 1);
@@ -231,9 +230,11 @@ namespace UnityEngine
             gameObject.ApplyActivation(wasActive);
         }
 
+        /// <summary>
+        /// Nothing is drawn here, so a rotation has nothing to turn.
+        /// </summary>
         public void Rotate(Vector3 eulers)
         {
-            rotation = new Vector3(rotation.x + eulers.x, rotation.y + eulers.y, rotation.z + eulers.z);
         }
 
         public IEnumerator GetEnumerator()
@@ -254,7 +255,7 @@ namespace UnityEngine
 
         public Rect rect
         {
-            get { return new Rect(0, 0, sizeDelta.x, sizeDelta.y); }
+            get { return new Rect(sizeDelta.x, sizeDelta.y); }
         }
     }
 }
