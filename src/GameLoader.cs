@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using DG.Tweening;
 using HoneyClicker.Model;
@@ -32,6 +33,13 @@ namespace HoneyClicker
         public static readonly string PREFS_SOUND = "PREFS_SOUND";
         public static readonly string PREFS_IS_FIRST_OPEN = "PREFS_IS_FIRST_OPEN";
 
+        /// <summary>
+        /// The types a saved GameView is made of: Load builds no other type that the save file names.
+        /// </summary>
+        private static readonly Type[] SAVE_TYPES = { typeof(GameView), typeof(Product), typeof(Monufacture),
+            typeof(Upgrade), typeof(Achievement), typeof(Inventory), typeof(Cost), typeof(ScottGarland.BigInteger),
+            typeof(System.Numerics.BigInteger) };
+
         public static bool LoadGame(out Game game)
         {
             if (File.Exists(GAME_DATA_FILE))
@@ -55,6 +63,7 @@ namespace HoneyClicker
         public static Game Load(string path)
         {
             var inFormatter = new BinaryFormatter();
+            inFormatter.Binder = new SaveBinder();
             GameView gv = null;
             using (var s = File.OpenRead(path))
             {
@@ -72,6 +81,19 @@ namespace HoneyClicker
             var game = gv.Parse(types, qualities, ranks);
             
             return game;
+        }
+
+        private class SaveBinder : SerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                var type = Array.Find(SAVE_TYPES, t => t.FullName == typeName);
+                if (type == null)
+                {
+                    throw new SerializationException("The save holds a type it is not made of: " + typeName);
+                }
+                return type;
+            }
         }
 
         public static float SecondsFromLastSession()
