@@ -52,16 +52,20 @@ namespace HoneyClicker.Model
         }
 
         /// <summary>
-        /// Compares by Index only. Both operands must be non-null.
+        /// Compares by Index only; null equals only null.
         /// </summary>
         public static bool operator ==(AchievementType t1, AchievementType t2)
         {
+            if (ReferenceEquals(t1, null) || ReferenceEquals(t2, null))
+            {
+                return ReferenceEquals(t1, t2);
+            }
             return t1.Index == t2.Index;
         }
 
         public static bool operator !=(AchievementType t1, AchievementType t2)
         {
-            return t1.Index != t2.Index;
+            return !(t1 == t2);
         }
 
         public override bool Equals(object obj)
