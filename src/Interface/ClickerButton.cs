@@ -17,6 +17,7 @@ namespace HoneyClicker.Interface
         private float curTime = 0f;
         private int curPosition = 0;
         private bool isPresed = false;
+        private Tweener colorTween;
         public RectTransform parentRect;
         
         CultureInfo culture = new CultureInfo("en-us");
@@ -36,7 +37,10 @@ namespace HoneyClicker.Interface
             }
             
             var image = GetComponent<Image>();
-            image.DOColor(to, colorAnimTime).SetLoops(-1, LoopType.Yoyo);
+            if (colorTween == null)
+            {
+                colorTween = image.DOColor(to, colorAnimTime).SetLoops(-1, LoopType.Yoyo);
+            }
         }
 
         private void Update()

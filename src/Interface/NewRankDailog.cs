@@ -16,6 +16,7 @@ namespace HoneyClicker.Interface
         public RawImage rankImage;
 
         private float startTime;
+        private Tweener pulse;
 
         public float rotationSpeed = 0.1f;
         public float notClickTime = 2f;
@@ -25,9 +26,13 @@ namespace HoneyClicker.Interface
         {
             // The lock period restarts on each show.
             startTime = Time.time;
-            // Pulses the rank image between its scale and endScale every second, endlessly.
-            rankImage.GetComponent<RectTransform>()
-                .DOScale(new Vector3(endScale, endScale, endScale), 1).SetLoops(-1, LoopType.Yoyo);
+            // Pulses the rank image between its scale and endScale every second, endlessly; started
+            // on the first show only, later shows keep it.
+            if (pulse == null)
+            {
+                pulse = rankImage.GetComponent<RectTransform>()
+                    .DOScale(new Vector3(endScale, endScale, endScale), 1).SetLoops(-1, LoopType.Yoyo);
+            }
         }
 
         private void FixedUpdate()

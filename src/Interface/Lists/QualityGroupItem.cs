@@ -100,14 +100,15 @@ namespace HoneyClicker.Interface.Lists
         public void Clear()
         {
             // Children are gathered first so the hierarchy is not changed while it is being
-            // enumerated.
+            // enumerated. Each is detached before its deferred Destroy, so RecalcHeight counts
+            // only the new cells.
             List<Transform> transforms = new List<Transform>();
             foreach (Transform child in this.contentRoot)
             {
                 transforms.Add(child);
             }
 
-            transforms.ForEach(child => GameObject.Destroy(child.gameObject));
+            transforms.ForEach(child => { child.SetParent(null); GameObject.Destroy(child.gameObject); });
         }
 
         private void OnDestroy()

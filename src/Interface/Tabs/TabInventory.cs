@@ -31,9 +31,13 @@ namespace HoneyClicker.Interface.Tabs
             UpdateStates();
         }
         
+        /// <summary>
+        /// Replaces BaseTab's refresh, so it rebuilds the groups itself, now with the sell handler.
+        /// </summary>
         private void OnEnable()
         {
             OnSellItems += HandleSellItems;
+            UpdateStates();
         }
         private void OnDisable()
         {

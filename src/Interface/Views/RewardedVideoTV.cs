@@ -20,6 +20,7 @@ namespace HoneyClicker.Interface.Views
         private float checkTime = 10f;
         private float curTime;
         private float timer;
+        private Tweener pulse;
 
         /// <summary>
         /// timer doubles as state: 0 means no boost, and any positive value means a boost is
@@ -115,10 +116,10 @@ namespace HoneyClicker.Interface.Views
             timerText.gameObject.SetActive(false);
             x2Text.gameObject.SetActive(isAvailable);
             icon.enabled = isAvailable;
-            if (isAvailable)
+            if (isAvailable && pulse == null)
             {
-                // Starts an endless yoyo pulse on the x2 label.
-                x2Text.GetComponent<RectTransform>().DOScale(new Vector3(endScale, endScale, endScale), 0.5f).SetLoops(-1, LoopType.Yoyo);
+                // Starts an endless yoyo pulse on the x2 label, once: later polls keep it.
+                pulse = x2Text.GetComponent<RectTransform>().DOScale(new Vector3(endScale, endScale, endScale), 0.5f).SetLoops(-1, LoopType.Yoyo);
             }
         }
 
