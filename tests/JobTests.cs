@@ -128,6 +128,13 @@ namespace HoneyClicker.Tests
             Assert.Contains("No weapons from this case yet", Host.Screen());
             Click("Silver");
             Assert.Contains("No weapons from this case yet", Host.Screen());
+
+            Click("Upgrades");
+            Game.inventories.Add(6, new Inventory(6, 1));
+            Click("Back");
+            Assert.DoesNotContain("No weapons from this case yet", Host.Screen());
+            Click("Sell");
+            Assert.False(Game.inventories.ContainsKey(6));
         }
 
         [Fact]

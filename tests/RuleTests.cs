@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
 using EngineHost;
 using HoneyClicker.Model;
 using HoneyClicker.Model.View;
@@ -206,6 +208,7 @@ namespace HoneyClicker.Tests
             Click("Collect", "Items collected");
             Assert.False(items.available);
             Assert.False(items.IsAvailable());
+            Assert.True(items.Type.Equals(AchievementType.TypeIII));
             Assert.DoesNotContain("Items collected", Host.Screen());
             Click("Collect", "Total money earned");
             Assert.Equal(1, Game.experience);
@@ -264,6 +267,12 @@ namespace HoneyClicker.Tests
             Assert.Equal(2, loaded.rank.id);
             Assert.Equal(4, loaded.experience);
             Assert.Equal(Game.types.Count, loaded.types.Count);
+
+            using (var file = File.Create(path))
+            {
+                new BinaryFormatter().Serialize(file, Game.ranks[0]);
+            }
+            Assert.Throws<SerializationException>(() => GameLoader.Load(path));
         }
     }
 }
