@@ -59,8 +59,8 @@ namespace HoneyClicker {
             curClickBuffer = value - intValue;
 
             game.mainResourceCounter += intValue;
-            IncrementAchievement(0, (ulong)intValue);
-            IncrementAchievement(1, (ulong)intValue);
+            IncrementAchievement(ReservedAchievements.TotalMoney, (ulong)intValue);
+            IncrementAchievement(ReservedAchievements.ClickerMoney, (ulong)intValue);
 
             if (OnChangeResources != null) {
                 OnChangeResources(game.mainResource, game.mainResourceCounter);
@@ -70,7 +70,7 @@ namespace HoneyClicker {
 
         public void AddMainResource(BigInteger value) {
             game.mainResourceCounter += value;
-            IncrementAchievement(0, ulong.Parse(value.ToString()));
+            IncrementAchievement(ReservedAchievements.TotalMoney, ulong.Parse(value.ToString()));
 
             if (OnChangeResources != null) {
                 OnChangeResources(game.mainResource, game.mainResourceCounter);
@@ -80,7 +80,7 @@ namespace HoneyClicker {
         public void IncrementResource(Product product, BigInteger value) {
             BigInteger curCounter = game.IncrementResource(product.id, value);
             if (product.id == 0)
-                IncrementAchievement(0, ulong.Parse(value.ToString()));
+                IncrementAchievement(ReservedAchievements.TotalMoney, ulong.Parse(value.ToString()));
 
             if (OnChangeResources != null && curCounter != null) {
                 OnChangeResources(product, curCounter);
@@ -91,7 +91,7 @@ namespace HoneyClicker {
         /// Добавляет значение к текущему значению состояния у ачивки с заданным id.
         /// </summary>
         /// <param name="value">aka Delta-шконка</param>
-        /// <param name="id">ID ачивки, подробнее смотри в AchievementExtension.cs</param>
+        /// <param name="id">ID ачивки, подробнее смотри в ReservedAchievements</param>
         public void IncrementAchievement(int id, ulong value) {
             Achievement achievement = null;
             if (!game.achievements.TryGetValue(id, out achievement)) {
@@ -196,8 +196,8 @@ namespace HoneyClicker {
 
 
             float money = allPrice * Game.WEAPON_PRICE_FACTOR;
-            IncrementAchievement(3, (ulong)money);
-            IncrementAchievement(2, ulong.Parse(monufacture.productQuantity.ToString()));
+            IncrementAchievement(ReservedAchievements.TotalMoneyInventory, (ulong)money);
+            IncrementAchievement(ReservedAchievements.TotalInventory, ulong.Parse(monufacture.productQuantity.ToString()));
 
             // Produced stock is fully consumed here, so the manufacture starts its next batch from
             // zero.

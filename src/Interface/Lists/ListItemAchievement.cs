@@ -87,7 +87,7 @@ namespace HoneyClicker.Interface.Lists
         {
             StringBuilder nameBuilder = new StringBuilder();
 
-            if (achievement.id >= 4)
+            if (achievement.id >= ReservedAchievements.LastFreeId)
             {
                 nameBuilder.Append(LocalizationService.SGetTextByKey("achieve_base_prefix"))
                     .Append(" ");
@@ -121,7 +121,7 @@ namespace HoneyClicker.Interface.Lists
                 return false;
             }
 
-            if (achievement.id < 4)
+            if (achievement.id < ReservedAchievements.LastFreeId)
             {
                 return true;
             }
@@ -138,14 +138,14 @@ namespace HoneyClicker.Interface.Lists
         private Texture2D GetAchievementIcon()
         {
             // Ids below 4 other than 0 to 3 get no icon.
-            if (achievement.id < 4)
+            if (achievement.id < ReservedAchievements.LastFreeId)
             {
                 switch (achievement.id)
                 {
-                    case 0: return GameLoader.LoadOtherTexture("money");
-                    case 1: return GameLoader.LoadOtherTexture("clickermoney");
-                    case 2: return GameLoader.LoadOtherTexture("totalinv");
-                    case 3: return GameLoader.LoadOtherTexture("totalinvmoney");
+                    case ReservedAchievements.TotalMoney: return GameLoader.LoadOtherTexture("money");
+                    case ReservedAchievements.ClickerMoney: return GameLoader.LoadOtherTexture("clickermoney");
+                    case ReservedAchievements.TotalInventory: return GameLoader.LoadOtherTexture("totalinv");
+                    case ReservedAchievements.TotalMoneyInventory: return GameLoader.LoadOtherTexture("totalinvmoney");
                 }
 
                 return null;
