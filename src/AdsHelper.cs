@@ -21,7 +21,7 @@ namespace HoneyClicker
             Appodeal.show(Appodeal.REWARDED_VIDEO);
         }
 
-        public void SetRewardedVideCalback(IRewardedVideoAdListener listener)
+        public void SetRewardedVideoCallback(IRewardedVideoAdListener listener)
         {
             Appodeal.setRewardedVideoCallbacks(listener);
         }

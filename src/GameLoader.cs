@@ -242,7 +242,7 @@ namespace HoneyClicker
             PlayerPrefs.SetInt(PREFS_SOUND, isPlay ? 1 : 0);
         }
 
-        public static bool IsFirtOpen()
+        public static bool IsFirstOpen()
         {
             if (PlayerPrefs.HasKey(PREFS_IS_FIRST_OPEN))
             {

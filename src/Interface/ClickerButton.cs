@@ -16,7 +16,7 @@ namespace HoneyClicker.Interface
         
         private float curTime = 0f;
         private int curPosition = 0;
-        private bool isPresed = false;
+        private bool isPressed = false;
         private Tweener colorTween;
         public RectTransform parentRect;
         
@@ -49,7 +49,7 @@ namespace HoneyClicker.Interface
             if (curTime > GameController.Instance.game.clickSpeed)
             {
                 curTime = 0f;
-                if (isPresed)
+                if (isPressed)
                 {
                     var money = GameController.Instance.IncrementMainResource();
                     flyingTexts[curPosition].gameObject.SetActive(true);
@@ -79,11 +79,11 @@ namespace HoneyClicker.Interface
             ChangeState(false);
         }
 
-        public void ChangeState(bool isPresed)
+        public void ChangeState(bool isPressed)
         {
-            this.isPresed = isPresed;
+            this.isPressed = isPressed;
 
-            var scale = isPresed ? 0.97f : 1f;
+            var scale = isPressed ? 0.97f : 1f;
             parentRect.localScale = new Vector3(scale, scale, scale);
         }
     }

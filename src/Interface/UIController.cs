@@ -47,7 +47,7 @@ namespace HoneyClicker.Interface
         private List<Achievement> achievements;
         private bool isMainTabsShown = true;
 
-        private bool isFisrtUpgradeInit = true;
+        private bool isFirstUpgradeInit = true;
         private bool isFisrtAchievementInit = true;
 
         void Awake()
@@ -65,7 +65,7 @@ namespace HoneyClicker.Interface
                     image.gameObject.SetActive(false);
                 }
             }
-            if (GameLoader.IsFirtOpen())
+            if (GameLoader.IsFirstOpen())
             {
                 firstOpenTutorail.SetActive(true);
             }
@@ -134,15 +134,15 @@ namespace HoneyClicker.Interface
             // Only the visible tab set is refreshed.
             if (isMainTabsShown)
             {
-                mainTabController.UpdateStetes();
+                mainTabController.UpdateStates();
             }
             else
             {
-                secondTabController.UpdateStetes();
+                secondTabController.UpdateStates();
             }
         }
 
-        public void AnimateInvnetory(Vector3 from, List<WeaponType> inventories)
+        public void AnimateInventory(Vector3 from, List<WeaponType> inventories)
         {
 
             if (!isShowInventoryAnim)
@@ -215,9 +215,9 @@ namespace HoneyClicker.Interface
             secondTabController.HandleTabClick(tabIndex);
             // Upgrade and achievement lists are built only once, on first opening. SetUpgrades and
             // SetAchievements must have been called before.
-            if (isFisrtUpgradeInit)
+            if (isFirstUpgradeInit)
             {
-                isFisrtUpgradeInit = false;
+                isFirstUpgradeInit = false;
                 TabUpgrade tab = secondTabController.GetTabByTag("t_upgrades") as TabUpgrade;
                 tab.SetItems(upgrades);
                 TabAchievements tab2 = secondTabController.GetTabByTag("t_achievements") as TabAchievements;

@@ -62,7 +62,7 @@ namespace HoneyClicker.Interface.Lists
             // collect button.
             var weapons = GameController.Instance.IncrementInventories(monufacture);
 
-            GameController.UI.AnimateInvnetory(buttonCollect.transform.position, weapons);
+            GameController.UI.AnimateInventory(buttonCollect.transform.position, weapons);
 
             GameController.AUDIO.PlayCollect(this.monufacture.id);
             this.UpdateViewState();

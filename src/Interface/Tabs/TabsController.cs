@@ -89,7 +89,7 @@ namespace HoneyClicker.Interface.Tabs
             });
         }
 
-        public void UpdateStetes()
+        public void UpdateStates()
         {
             tabs[currentTabIndex].UpdateStates();
         }

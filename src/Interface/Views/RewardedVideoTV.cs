@@ -62,12 +62,12 @@ namespace HoneyClicker.Interface.Views
         void OnEnable()
         {
             // Registers as the rewarded-video listener only while enabled.
-            GameController.ADS.SetRewardedVideCalback(this);
+            GameController.ADS.SetRewardedVideoCallback(this);
         }
 
         void OnDisable()
         {
-            GameController.ADS.SetRewardedVideCalback(null);
+            GameController.ADS.SetRewardedVideoCallback(null);
         }
 
         // Update is called once per frame
