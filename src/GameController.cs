@@ -138,12 +138,12 @@ namespace HoneyClicker {
                 throw new Exception("case types is empty!");
             }
 
-            float prop = 0;
+            float priceSum = 0;
             List<WeaponType> types = new List<WeaponType> ();
 
             foreach(var typeId in monufacture.types) {
                 types.Add(game.types[typeId]);
-                prop += game.types[typeId].price;
+                priceSum += game.types[typeId].price;
             }
 
             // Sorts by descending price; the difference is scaled by 1000 before truncation so
@@ -158,18 +158,18 @@ namespace HoneyClicker {
             // batch.
             for(int i = 0; i < monufacture.productQuantity; i++) {
                 int index = 0;
-                float summ = 0;
-                // Roulette pick: a value in [0, prop) is matched to the price band it falls in, so
+                float sum = 0;
+                // Roulette pick: a value in [0, priceSum) is matched to the price band it falls in, so
                 // each type's chance is proportional to its price before the index is mirrored
                 // below.
-                float value = UnityEngine.Random.Range(0, prop);
+                float value = UnityEngine.Random.Range(0, priceSum);
                 for(int j = 0; j < types.Count; j++) {
-                    float newSumm = types[j].price + summ;
-                    if (value > summ && value <= newSumm) {
+                    float newSum = types[j].price + sum;
+                    if (value > sum && value <= newSum) {
                         index = j;
                         break;
                     }
-                    summ += types[j].price;
+                    sum += types[j].price;
                 }
 
                 // The pick is mirrored across the list sorted by descending price, so the band
@@ -419,39 +419,39 @@ namespace HoneyClicker {
                 game.mainResourceCounter += incValue;
             }
 
-            Dictionary<int, int> remaindSeconds = new Dictionary<int, int>();
-            Dictionary<int, int> counts = new Dictionary<int, int>();
-            int summ = 0;
+            Dictionary<int, int> remainingCycles = new Dictionary<int, int>();
+            Dictionary<int, int> freeCapacities = new Dictionary<int, int>();
+            int cyclesLeft = 0;
             foreach (var monufacture in game.secondMonufactureDict.Values) {
                 float incrementSeconds = seconds + monufacture.curTime;
                 int counter = ((int)(incrementSeconds / monufacture.time));
                 // For storable manufactures the free capacity is quantity minus what is already
                 // stored; offline production cannot exceed it.
-                int ammoCount = int.Parse((monufacture.quantity - monufacture.productQuantity).ToString());
-                int minValue = Math.Min(counter, ammoCount);
-                remaindSeconds.Add(monufacture.id, minValue);
-                counts.Add(monufacture.id, ammoCount);
-                summ += minValue;
+                int freeCapacity = int.Parse((monufacture.quantity - monufacture.productQuantity).ToString());
+                int minValue = Math.Min(counter, freeCapacity);
+                remainingCycles.Add(monufacture.id, minValue);
+                freeCapacities.Add(monufacture.id, freeCapacity);
+                cyclesLeft += minValue;
             }
 
             // Offline cycles are handed out round-robin, one unit per manufacture per pass, since
             // each unit must be paid for with Buy; the loop ends when all cycles are used or no
             // manufacture could buy in a whole pass.
-            while (summ > 0) { 
+            while (cyclesLeft > 0) { 
                 int cantBuy = 0;
                 foreach (var monufacture in game.secondMonufactureDict.Values) {
-                    int curCounter = remaindSeconds[monufacture.id];
+                    int curCounter = remainingCycles[monufacture.id];
                     if(curCounter > 0 && Buy(1, monufacture, true)) {
                         monufacture.productQuantity += 1;
-                        remaindSeconds[monufacture.id] = --curCounter;
-                        counts[monufacture.id]--;
-                        summ--;
-                        if (remaindSeconds[monufacture.id] == 0) {
-                            if(counts[monufacture.id] > 0) {
+                        remainingCycles[monufacture.id] = --curCounter;
+                        freeCapacities[monufacture.id]--;
+                        cyclesLeft--;
+                        if (remainingCycles[monufacture.id] == 0) {
+                            if(freeCapacities[monufacture.id] > 0) {
                                 // Partial progress is kept only while storage still has room; a
                                 // full store resets its timer.
-                                float seconds2 = seconds + monufacture.curTime;
-                                monufacture.curTime = (seconds2 % monufacture.time);
+                                float incrementSeconds = seconds + monufacture.curTime;
+                                monufacture.curTime = (incrementSeconds % monufacture.time);
                             }
                             else {
                                 monufacture.curTime = 0;

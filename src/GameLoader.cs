@@ -124,8 +124,8 @@ namespace HoneyClicker
             
             var config = JsonUtility.FromJson<Config>(mainConfig.text);
 
-            var monufactire = ReadMonufacture(CONFIG_MONUFACTURE);
-            var monufactireSecond = ReadMonufacture(CONFIG_MONUFACTURE_SECOND);
+            var monufacture = ReadMonufacture(CONFIG_MONUFACTURE);
+            var monufactureSecond = ReadMonufacture(CONFIG_MONUFACTURE_SECOND);
             var upgrades = ReadUpgrades(CONFIG_UPGRADES);
             var upgradesSecond = ReadUpgrades(CONFIG_UPGRADES_SECOND);
 
@@ -138,8 +138,8 @@ namespace HoneyClicker
                 .SetSecondResource(config.secondResource.Create())
                 .SetupClicker(config.clickIncrement, config.clickSpeed)
                 .SetBalanceResource(config.balanceResource.Create(), config.bResourceSpeed)
-                .SetMonufacture(monufactire)
-                .SetSecondMonufacture(monufactireSecond)
+                .SetMonufacture(monufacture)
+                .SetSecondMonufacture(monufactureSecond)
                 .SetUpgrades(upgrades)
                 .SetSecondUpgrades(upgradesSecond)
                 .SetTypes(types, qualities, ranks)
@@ -156,15 +156,15 @@ namespace HoneyClicker
         private static Upgrade[] ReadUpgrades(string path)
         {
             var json = GetJson(path);
-            var monufactoriesConfig = JsonUtility.FromJson<UpgradeViewConfig>(json);
-            return monufactoriesConfig.Create();
+            var upgradesConfig = JsonUtility.FromJson<UpgradeViewConfig>(json);
+            return upgradesConfig.Create();
         }
 
         private static WeaponType[] ReadWeaponTypes(string path)
         {
             var json = GetJson(path);
-            var weaponesConfig = JsonUtility.FromJson<WeaponTypeConfig>(json);
-            return weaponesConfig.types;
+            var weaponsConfig = JsonUtility.FromJson<WeaponTypeConfig>(json);
+            return weaponsConfig.types;
         }
         
         public static WeaponQuality[] ReadWeaponQualities(string path)
@@ -177,8 +177,8 @@ namespace HoneyClicker
         public static Rank[] ReadRanks(string path)
         {
             var json = GetJson(path);
-            var ranks = JsonUtility.FromJson<RankConfig>(json);
-            return ranks.ranks;
+            var ranksConfig = JsonUtility.FromJson<RankConfig>(json);
+            return ranksConfig.ranks;
         }
 
         private static string GetJson(string path)

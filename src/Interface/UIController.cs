@@ -218,10 +218,10 @@ namespace HoneyClicker.Interface
             if (isFirstUpgradeInit)
             {
                 isFirstUpgradeInit = false;
-                TabUpgrade tab = secondTabController.GetTabByTag("t_upgrades") as TabUpgrade;
-                tab.SetItems(upgrades);
-                TabAchievements tab2 = secondTabController.GetTabByTag("t_achievements") as TabAchievements;
-                tab2.SetItems(achievements);
+                TabUpgrade upgradesTab = secondTabController.GetTabByTag("t_upgrades") as TabUpgrade;
+                upgradesTab.SetItems(upgrades);
+                TabAchievements achievementsTab = secondTabController.GetTabByTag("t_achievements") as TabAchievements;
+                achievementsTab.SetItems(achievements);
             }
         }
 

@@ -126,8 +126,8 @@ namespace HoneyClicker.Interface.Lists
                 return true;
             }
 
-            Monufacture manofactory = GameController.Instance.SearchMonufactory(achievement.factoryId - 1);
-            if (manofactory == null || manofactory != null && manofactory.quantity > 0)
+            Monufacture monufactory = GameController.Instance.SearchMonufactory(achievement.factoryId - 1);
+            if (monufactory == null || monufactory != null && monufactory.quantity > 0)
             {
                 return true;
             }
@@ -152,11 +152,11 @@ namespace HoneyClicker.Interface.Lists
             }
             else
             {
-                Monufacture manofactory = GameController.Instance.SearchMonufactory(achievement.factoryId);
+                Monufacture monufactory = GameController.Instance.SearchMonufactory(achievement.factoryId);
 
-                if (manofactory != null)
+                if (monufactory != null)
                 {
-                    return GameLoader.LoadMonufactoryTexture(manofactory.id);
+                    return GameLoader.LoadMonufactoryTexture(monufactory.id);
                 }
                 else
                 {

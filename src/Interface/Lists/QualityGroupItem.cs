@@ -82,8 +82,8 @@ namespace HoneyClicker.Interface.Lists
 
         public void RecalcHeight()
         {
-            var topPnlRect = this.topPanel.GetComponent<RectTransform>();
-            float bottomPrefHeight = topPnlRect.rect.height;
+            var topPanelRect = this.topPanel.GetComponent<RectTransform>();
+            float bottomPrefHeight = topPanelRect.rect.height;
 
             var childCount = this.contentRoot.transform.childCount;
             // Rows are rounded up. With 12 cells at 5 per row: 2 + 1 = 3 rows, so the height is

@@ -66,7 +66,7 @@ namespace HoneyClicker.Interface.Tabs
             var types = GameController.Instance.game.types;
 
             var qualities = GameController.Instance.game.qualities.Values;
-            var qi = 0;
+            var groupCount = 0;
 
             // Groups appear in the enumeration order of the qualities dictionary. A quality with
             // no owned items for this case gets no group.
@@ -88,7 +88,7 @@ namespace HoneyClicker.Interface.Tabs
                 {
                     var listItem = Instantiate(prefabQualityGroupItem, listRoot, false);
                     listItem.SetItems(OnSellItems, quality, inventoryList);
-                    qi++;
+                    groupCount++;
                 }
             }
             // The down anchor is always created after the quality groups, so it sits at the bottom
@@ -96,7 +96,7 @@ namespace HoneyClicker.Interface.Tabs
             var downAnchor = Instantiate(prefabDownAnchor, listRoot, false);
             // The anchor's children are the empty-list notice. They are shown only when no quality
             // group was created for this case.
-            if(qi == 0)
+            if(groupCount == 0)
             {
                 foreach (Transform child in downAnchor.transform)
                 {
@@ -129,12 +129,12 @@ namespace HoneyClicker.Interface.Tabs
 
             // Children are collected first and destroyed afterwards, so listRoot is not changed
             // while it is being enumerated.
-            var childForDestr = new List<Transform>();
+            var childrenToDestroy = new List<Transform>();
             foreach (Transform child in listRoot)
             {
-                childForDestr.Add(child);
+                childrenToDestroy.Add(child);
             }
-            childForDestr.ForEach(child => Destroy(child.gameObject));
+            childrenToDestroy.ForEach(child => Destroy(child.gameObject));
 
         }
 

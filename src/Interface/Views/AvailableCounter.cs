@@ -45,16 +45,16 @@ namespace HoneyClicker.Interface.Views
         /// </summary>
         void OnGUI()
         {
-            int c = 0;
+            int count = 0;
             foreach (IAvailable item in checkList)
             {
                 if (item.IsAvailable())
                 {
-                    c++;
+                    count++;
                 }
             }
-            text.text = c == 0 ? string.Empty : c.ToString();
-            redBackground.SetActive(c > 0);
+            text.text = count == 0 ? string.Empty : count.ToString();
+            redBackground.SetActive(count > 0);
         }
     }
 }
