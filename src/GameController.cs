@@ -229,7 +229,7 @@ namespace HoneyClicker {
                 if(OnChangeResources != null) {
                     OnChangeResources(monufacture, monufacture.quantity);
                 }
-                IncrementAchievement(monufacture.mainAchievementId, ulong.Parse(quantity.ToString()));
+                IncrementAchievement(monufacture.mainAchievementId, (ulong)quantity);
             }
             else {
                 if(monufacture.singleOpenAchievementId != -1)
@@ -292,25 +292,24 @@ namespace HoneyClicker {
 
         private void Buy(Cost[] costs) {
             foreach (Cost cost in costs) {
-                var temp = cost.quantity;
                 BigInteger curValue = null;
 
                 Product product = null;
                 if (cost.id == 0) {
                     // The assignment both updates the stored counter and captures the new value
                     // for the change event.
-                    curValue = game.mainResourceCounter -= temp;
+                    curValue = game.mainResourceCounter -= cost.quantity;
                     product = game.mainResource;
                 }
                 else if (cost.id == 2) {
-                    curValue = game.balanceResourceCounter -= temp;
+                    curValue = game.balanceResourceCounter -= cost.quantity;
                     product = game.balanceResource;
                 }
                 else {
                     // Any id other than 0 and 2 must be a key of monufactureDict, or the indexer
                     // throws before the null check below.
                     Monufacture monufacture = game.monufactureDict[cost.id];
-                    curValue = monufacture.quantity -= temp;
+                    curValue = monufacture.quantity -= cost.quantity;
                     product = monufacture;
                 }
 

@@ -48,7 +48,6 @@ namespace HoneyClicker.Interface
         private bool isMainTabsShown = true;
 
         private bool isFirstUpgradeInit = true;
-        private bool isFisrtAchievementInit = true;
 
         void Awake()
         {

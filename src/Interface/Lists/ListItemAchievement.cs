@@ -47,7 +47,7 @@ namespace HoneyClicker.Interface.Lists
             {
                 // Fill ratio. For example, curState 30 and upEdge 120 give 0.25. An upEdge of 0
                 // never reaches this branch, because a ulong is never below 0.
-                this.progress.SetProgress(((float)this.achievement.curState) / (float)upEdge);
+                this.progress.SetProgress((float)this.achievement.curState / upEdge);
                 this.collectButton.interactable = false;
             }
             else
@@ -127,7 +127,7 @@ namespace HoneyClicker.Interface.Lists
             }
 
             Monufacture monufactory = GameController.Instance.SearchMonufactory(achievement.factoryId - 1);
-            if (monufactory == null || monufactory != null && monufactory.quantity > 0)
+            if (monufactory == null || monufactory.quantity > 0)
             {
                 return true;
             }

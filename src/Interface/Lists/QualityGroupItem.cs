@@ -85,7 +85,7 @@ namespace HoneyClicker.Interface.Lists
             var topPanelRect = this.topPanel.GetComponent<RectTransform>();
             float bottomPrefHeight = topPanelRect.rect.height;
 
-            var childCount = this.contentRoot.transform.childCount;
+            var childCount = this.contentRoot.childCount;
             // Rows are rounded up. With 12 cells at 5 per row: 2 + 1 = 3 rows, so the height is
             // the top panel height plus 3 × 100 + 3 × 6 + 15, which is 333 more.
             var bottomRows = childCount / itemsInRow;

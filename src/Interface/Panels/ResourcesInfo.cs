@@ -55,7 +55,7 @@ namespace HoneyClicker.Interface.Panels
             {
                 // For example, exp 30 toward 120 gives 0.25. The bar flashes unless exp equals the
                 // threshold exactly.
-                float progress = (float)exp / (float)(next.exp);
+                float progress = (float)exp / next.exp;
                 rankView.rankProgress.SetProgress(progress, exp != next.exp);   
             }
 
